@@ -1,0 +1,6 @@
+public enum PowerupName
+{
+	rocket,
+	shield,
+	life
+}

@@ -1,0 +1,6 @@
+public enum SpeedMultiplier
+{
+	slow,
+	medium,
+	fast
+}
