@@ -23,9 +23,7 @@ public class Enemy : Spawnable
 	public void reduceLifes(float damage)
 	{
 		lifes -= damage;	
-		// Exact equality: damage that takes lifes below zero without hitting 0 never triggers the
-		// kill.
-		if(lifes == 0)
+		if(lifes <= 0)
 		{
 			Reward text = (Instantiate(rewardText, transform.position, transform.rotation) as GameObject).GetComponent<Reward>();
 			text.setText(reward.ToString());

@@ -539,11 +539,10 @@ public class StatusController
 				}
 				break;
 			case PowerupName.life:
-				// Life sets the shield flag rather than a life flag and raises no event, so it
-				// also blocks shield activation until shield is deactivated.
+				// Life raises no event here; ContinueGame raises its activation.
 				if(powerupLifeCount > 0)
 				{
-					activatedPowerups[PowerupName.shield] = true;
+					activatedPowerups[PowerupName.life] = true;
 					powerupLifeCount--;
 					return true;
 				}
