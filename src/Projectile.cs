@@ -13,11 +13,16 @@ public class Projectile : MonoBehaviour {
     void Awake()
     {
         spawnPoint = GameObject.Find("ProjectileDespawnPoint").transform;
-        // Subscribed in Awake and never removed, so handlers stay on the static events after
-        // destruction.
+        // Subscribed in Awake and removed in OnDestroy.
         StatusController.OnPause += ToggleGameState;
         // Pause and resume both flip one flag, so they must strictly alternate.
         StatusController.OnResume += ToggleGameState;
+    }
+
+    void OnDestroy()
+    {
+        StatusController.OnPause -= ToggleGameState;
+        StatusController.OnResume -= ToggleGameState;
     }
 
     void FixedUpdate()
