@@ -32,8 +32,7 @@ public class ShopGUIController : MonoBehaviour
 
     private void OnEnable()
     {
-        // A video reward reloads the coin balance, which also discards any local reservation from
-        // queued items.
+        // A video reward reloads the coin balance, less the local reservation of queued items.
         StatusController.OnVideoRewardAction += UpdateCoins;
     }
 
@@ -137,5 +136,12 @@ public class ShopGUIController : MonoBehaviour
     {
         currentCoins = StatusController.getCurrentCoins();
         currentCoinsText.text = currentCoins.ToString();
+        foreach (KeyValuePair<PowerupName, bool> powerupDictionary in queuedPowerups)
+        {
+            if (powerupDictionary.Value)
+            {
+                currentCoins -= StatusController.GetPowerupCosts(powerupDictionary.Key);
+            }
+        }
     }
 }

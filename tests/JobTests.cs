@@ -239,6 +239,10 @@ public class JobTests
 		Assert.Contains("not-interactable", run.Line(1, "AdButton"));
 		Assert.Matches("^1[45]:[0-5][0-9]$", run.Text(1, "AdText"));
 		Assert.Contains("PREF_COIN_AMOUNT=35", run.Prefs);
+
+		GameRun queued = new GameRun("press Shop;press BuyLife;press AdButton;press BuyRocket;press BuyShield;show", "PREF_COIN_AMOUNT=420");
+		Assert.Contains("sprite buy-on", queued.Line(0, "BuyRocket"));
+		Assert.Contains("sprite buy-off", queued.Line(0, "BuyShield"));
 	}
 
 	[Fact]
