@@ -42,9 +42,9 @@ public class TutorialGUIController : MonoBehaviour {
 					flyCounter++;
 					// Three fly releases move to the shoot step.
 					if (flyCounter >= 3){
-						// State 1 is set immediately so further releases stop counting during the
-						// 2 s delay.
-						tutorialState = 1;
+						// The state leaves 0 at once so further releases stop counting; taps count
+						// only once the shoot step sets state 1 after the 2 s delay.
+						tutorialState = -1;
 						tutorialHolderFly.SetActive(false);
 						tutorialTextFly.SetActive(false);
 						StartCoroutine(ShowTutorialShoot());

@@ -89,7 +89,7 @@ public class UnityAdsButton : MonoBehaviour
             }
             else
             {
-                minutesTime = (unityAdMinutes - minutes - 1).ToString();
+                minutesTime = (unityAdMinutes - minutes - (seconds == 0 ? 0 : 1)).ToString();
             }
 
             adText.text = minutesTime + ":" + secondsTime;
@@ -101,7 +101,7 @@ public class UnityAdsButton : MonoBehaviour
     /// </summary>
     public void showAd()
     {
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady(placementId))
         {
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;
