@@ -148,12 +148,12 @@ public class GameGUIController : MonoBehaviour {
 		// Example: with a 5 s shield, the first step fills 1 - 4.9/5 = 0.02 and the last fills
 		// 1.0.
 		float shieldTime = StatusController.getPowerupShieldTime();
-		float shieldTimeOrignial = shieldTime;
+		float shieldTimeOriginal = shieldTime;
 		float fillamount = 0;
 		float stepsize = 0.1f;
 		while (shieldTime > 0)
 		{
-			fillamount = 1-((shieldTime-stepsize)/shieldTimeOrignial);
+			fillamount = 1-((shieldTime-stepsize)/shieldTimeOriginal);
 			overlayPowerupShield.fillAmount = fillamount;
 			// While paused the countdown waits a frame without subtracting, so paused time does
 			// not use up the shield.

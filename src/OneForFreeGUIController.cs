@@ -35,7 +35,7 @@ public class OneForFreeGUIController : MonoBehaviour
 		DateTime oldDate;
 		// A missing or unparsable timestamp leaves oldDate at DateTime.MinValue, so the day count
 		// is large and the button unlocks.
-		DateTime.TryParse(StatusController.getOneFreeTimesatmp(), out oldDate);
+		DateTime.TryParse(StatusController.getOneFreeTimestamp(), out oldDate);
 
 		ElsatorLog.Log("Old Timestamp (OneForFree): " + oldDate.ToString());
 		ElsatorLog.Log("Current Timestamp (OneForFree): " + now);

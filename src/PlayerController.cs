@@ -144,10 +144,10 @@ public class PlayerController : MonoBehaviour {
 			{
 				GameObject rocket = Instantiate(currentRocket,shootingPoint.position,transform.rotation) as GameObject;
 
-				Vector3 diference = (position - rocket.transform.position);
+				Vector3 difference = (position - rocket.transform.position);
 				// The rocket is aimed at the tap point. A tap 1 unit right and 1 unit up gives 45
 				// degrees.
-				float rotationZ = Mathf.Atan2(diference.y,diference.x) * Mathf.Rad2Deg;
+				float rotationZ = Mathf.Atan2(difference.y,difference.x) * Mathf.Rad2Deg;
 				rocket.transform.rotation = Quaternion.AngleAxis(rotationZ,Vector3.forward);
 
 				// The powerup rocket has already been spawned, so the last counted shot is still a

@@ -620,7 +620,7 @@ public class StatusController
     #endregion
 
     #region OneForFree
-	public static string getOneFreeTimesatmp()
+	public static string getOneFreeTimestamp()
 	{
 		return oneFreeTimestamp;
 	}
