@@ -92,7 +92,7 @@ public class GameoverGUIController : MonoBehaviour {
 		int displayCoins = 0;
 		// Spreads the tally over about one second; with 20 coins each step waits 0.05 s. Zero
 		// coins skips the loop.
-		float step = 1f/(float)currentGameCoins;
+		float step = 1f/currentGameCoins;
 
 		Debug.Log (step);
 		

@@ -60,7 +60,7 @@ public class PlayerController : MonoBehaviour {
 		spriteRenderer = GetComponent<SpriteRenderer> ();
 
 		// The first child always becomes the shooting point, replacing any Inspector value.
-		shootingPoint = transform.transform.GetChild(0);
+		shootingPoint = transform.GetChild(0);
 
 		// A new game moves the player back to this position.
 		startingPosition = transform.position;

@@ -99,7 +99,7 @@ public class WorldController : MonoBehaviour
 			// Spawning is skipped while paused, unless DEBUGMODE is on.
 			if(!(isPaused && !DEBUGMODE))
 			{
-				SpawnWorldObject(background[(int)Random.Range (0, background.Length)], ref currentBackground, true);
+				SpawnWorldObject(background[Random.Range (0, background.Length)], ref currentBackground, true);
 			}
 		}
 		
@@ -144,9 +144,8 @@ public class WorldController : MonoBehaviour
 
 	IEnumerator SpawnEntities(List<GameObject> entities)
 	{
-		// With float arguments the maximum is inclusive, so the cast index can equal Count in rare
-		// cases.
-		GameObject entity = entities[(int)Random.Range(0, entities.Count)];
+		// Random.Range with ints excludes the maximum, so the index is always below Count.
+		GameObject entity = entities[Random.Range(0, entities.Count)];
 		Spawnable spawnable = entity.GetComponent<Spawnable>();
 		float waitTime = Random.Range(spawnable.minSpawnTime, spawnable.maxSpawnTime);
 
@@ -233,7 +232,7 @@ public class WorldController : MonoBehaviour
 		currentMiddle = null;
 		currentForeground = null;
 
-		SpawnWorldObject(background[(int)Random.Range (0, background.Length)], ref currentBackground);
+		SpawnWorldObject(background[Random.Range (0, background.Length)], ref currentBackground);
 		SpawnWorldObject(middle, ref currentMiddle);
 		SpawnWorldObject(foreground, ref currentForeground);
 
